@@ -1,0 +1,47 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Generic Shadow effect
+/// Shadows are pooled
+/// </summary>
+public class MotionShadow : MonoBehaviour {
+	public SpriteRenderer _target = null;
+	public Material _material = null;
+	public int _count;
+	public Color _startColor;
+    public Color _endColor;
+	public float _duration;
+	private List<SpriteRenderer> sprites;
+	
+	private float interval = 0f;
+	private int currentIndex = 0;
+	public bool active = false;
+	
+	// Use this for initialization
+	void Start () {
+		// Shadows are made once here, all share _material, and start hidden.
+		sprites = new List<SpriteRenderer>(_count);
+		
+		//creates that amount of game objects that share the same 
+        //material({shader} and image) for display over the character
+		for(int i = 0; i < _count ; i++) {
+			GameObject go = new GameObject("ShadowClone" + i);
+			go.layer = _target.gameObject.layer;
+			SpriteRenderer sr = go.AddComponent<SpriteRenderer>();
+			sr.material = _material;
+			
+			sprites.Add(sr);
+			
+			go.SetActive(false);
+		}
+		
+		//keeps changing the attributes of the gameobjects
+        //shader position, transparency
+		InvokeRepeating("Swap", 0, _duration / _count);
+	}
+
+	void Remove(SpriteRenderer s) {
+		s.gameObject.SetActive(false);
+	}
+}

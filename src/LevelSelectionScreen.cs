@@ -43,7 +43,7 @@ public class LevelSelectionScreen : MonoBehaviour
 
     public void SelectLevel(string scene_name)
 	{
-		Application.LoadLevel (scene_name);
+		Game.inst.LoadLevel (scene_name);
 	}
 
 	/// <summary>

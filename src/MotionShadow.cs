@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using DG.Tweening;
 
 /// <summary>
 /// Generic Shadow effect
@@ -39,6 +40,22 @@ public class MotionShadow : MonoBehaviour {
 		//keeps changing the attributes of the gameobjects
         //shader position, transparency
 		InvokeRepeating("Swap", 0, _duration / _count);
+	}
+
+	void Swap() {
+		if (!active)
+			return;
+		// The next pooled shadow takes the target's place and sprite, then fades out and hides.
+		SpriteRenderer s = sprites[currentIndex];
+		currentIndex = (currentIndex + 1) % sprites.Count;
+		DOTween.Kill(s);
+		s.transform.position = _target.transform.position;
+		s.transform.rotation = _target.transform.rotation;
+		s.transform.localScale = _target.transform.lossyScale;
+		s.sprite = _target.sprite;
+		s.color = _startColor;
+		s.gameObject.SetActive(true);
+		DOTween.Sequence().Append(s.DOColor(_endColor, _duration)).AppendCallback(() => Remove(s)).SetId(s);
 	}
 
 	void Remove(SpriteRenderer s) {

@@ -59,6 +59,25 @@ public class ScrollMenu : MonoBehaviour
 				menuOptions.Insert(menuOpt._order, menuOpt);
 			}
 		}
+		if (!_disableOnStart)
+			Activate();
+	}
+
+	void Update()
+	{
+		if (!scrollEnabled)
+			return;
+		// Up goes to the previous option and Down to the next, wrapping at either end.
+		if (Controls.Up.WasPressed || Controls.Down.WasPressed)
+		{
+			Change();
+			activeMenuOpt = (activeMenuOpt + (Controls.Up.WasPressed ? -1 : 1) + menuOptions.Count) % menuOptions.Count;
+			menuOptions[activeMenuOpt].SetTexture(_selectedMaterial);
+		}
+		else if (Controls.Jump.WasPressed)
+		{
+			menuOptions[activeMenuOpt].SendMessage("Msg_Activate");
+		}
 	}
 
 	private void EnableAll()
@@ -84,6 +103,7 @@ public class ScrollMenu : MonoBehaviour
 		EnableAll();
 		// The default index must fall within the list built in Start.
 		activeMenuOpt = _defaultMenuOption;
+		menuOptions[activeMenuOpt].SetTexture(_selectedMaterial);
 
 		AudioController.Play("sfx_kiru_select");
 	}

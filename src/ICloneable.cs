@@ -1,0 +1,7 @@
+namespace Platfighter
+{
+	public interface ICloneable<T>
+	{
+		T Clone();
+	}
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Which menu a ScrollMenu is.
+/// </summary>
+public enum MenuType
+{
+	Title,
+	Pause
+}

@@ -222,8 +222,8 @@ public class PlayerController : MonoBehaviour
             if (m_Down[JUMP])
                 vel = Jump(vel);
             // Letting go of jump early cuts the rise short
-            else if (!m_Held[JUMP] && m_State == playerStates.isJumping && vel.y > 0)
-                vel.y *= 0.5f;
+            else if (!m_Held[JUMP] && m_State == playerStates.isJumping)
+                vel.y = Mathf.Min(vel.y, m_JumpSpeed * 0.4f);
 
             if (m_Down[ATTACK])
                 Attack();
@@ -338,6 +338,8 @@ public class PlayerController : MonoBehaviour
 
     public void DoDashAttack()
     {
+        if (m_Aim == Vector2.zero)
+            m_Aim = new Vector2(m_Direction, 0);
         movementSpeed = m_DashSpeed;
         m_DashVelocity = m_Aim * movementSpeed;
         m_IsDashing = true;
@@ -353,6 +355,7 @@ public class PlayerController : MonoBehaviour
         if (m_IsDashing)
             m_Body.velocity = m_Aim * movementSpeed;
         m_IsDashing = false;
+        m_Aim = Vector2.zero;
         if (m_Shadow != null)
             m_Shadow.active = false;
     }

@@ -16,10 +16,10 @@ public class SpriteSlicer2DPiece : MonoBehaviour
 
 public static class SpriteSlicer2D
 {
-	// Cuts when the segment start-end touches the shape and its line splits it in two. The pieces take the
-	// source's place; the source is destroyed (destroySource) or else deactivated. A piece already cut
-	// maxCutDepth times is not cut again.
-	public static void SliceSprite(Vector3 worldStart, Vector3 worldEnd, GameObject sprite, bool destroySource, int maxCutDepth, ref List<SpriteSlicer2DSliceInfo> slicedInfo)
+	// The points are in the sprite's local space, as Breakable passes them. Cuts when the segment touches
+	// the shape and its line splits it in two. The pieces take the source's place; the source is destroyed
+	// (destroySource) or else deactivated. A piece already cut maxCutDepth times is not cut again.
+	public static void SliceSprite(Vector3 localStart, Vector3 localEnd, GameObject sprite, bool destroySource, int maxCutDepth, ref List<SpriteSlicer2DSliceInfo> slicedInfo)
 	{
 		if (!sprite) return;
 		Transform t = sprite.transform;
@@ -27,7 +27,7 @@ public static class SpriteSlicer2D
 		int depth = mark ? mark.m_CutDepth : 0;
 		List<Vector2> shape = Shape(sprite);
 		if (shape == null || shape.Count < 3 || depth >= maxCutDepth) return;
-		Vector2 a = t.InverseTransformPoint(worldStart), b = t.InverseTransformPoint(worldEnd);
+		Vector2 a = localStart, b = localEnd;
 		if (a == b || !Touches(shape, a, b)) return;
 		List<Vector2> left = Clip(shape, a, b, 1f), right = Clip(shape, a, b, -1f);
 		if (Area(left) < 1e-5f || Area(right) < 1e-5f) return;

@@ -90,6 +90,7 @@ namespace UnityEngine
 			DG.Tweening.DOTween.HostReset();
 			InControl.InputManager.HostReset();
 			ObjectPoolController.HostReset();
+			AudioController.HostReset();
 			Random.InitState(0);
 		}
 

@@ -21,37 +21,52 @@ public static class Commands
 	static InputDevice s_Pad;
 
 	/// <summary>
-	/// Runs one command; false when the session ends (quit, or the game quit).
+	/// Runs one command (# starts a comment); false when the session ends (quit, or the game quit).
 	/// </summary>
 	public static bool Run(string line)
 	{
-		string[] w = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-		if (w.Length == 0 || w[0].StartsWith("#"))
+		string[] w = line.Split('#')[0].Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+		if (w.Length == 0)
 			return true;
 		if (Echo)
 			Host.Log("> " + string.Join(" ", w));
 		int frames = w.Length > 1 && int.TryParse(w[w.Length - 1], out int n) ? n : 1;
-		try
+		string arg = w.Length > 1 ? w[1] : "";
+		KeyCode[] keys = null;
+		InputControlType control = default;
+		if (w[0] == "hold" && !TryParse(arg.Split('+'), out keys) || w[0] == "pad" && !Named(arg, out control))
 		{
-			switch (w[0])
-			{
-				case "hold": Hold(w[1].Split('+').Select(k => Enum.Parse<KeyCode>(k, true)).ToArray(), frames); break;
-				case "pad": Pad(Enum.Parse<InputControlType>(w[1], true), frames); break;
-				case "wait": Host.Frames(frames); break;
-				case "click": if (!Click(w[1])) Host.Log("no button " + w[1]); break;
-				case "submit": Host.Submit(); Host.Frame(); break;
-				case "blur": Host.Focus(false); break;
-				case "focus": Host.Focus(true); break;
-				case "screen": Screen().ForEach(Host.Log); break;
-				case "quit": return false;
-				default: Host.Log("commands: hold KEY[+KEY] [FRAMES], pad CONTROL [FRAMES], wait FRAMES, click NAME, submit, blur, focus, screen, quit"); break;
-			}
+			Host.Log("unknown key or control: " + arg);
+			return true;
 		}
-		catch (Exception e) when (e is ArgumentException || e is IndexOutOfRangeException)
+		switch (w[0])
 		{
-			Host.Log("bad command: " + e.Message);
+			case "hold": Hold(keys, frames); break;
+			case "pad": Pad(control, frames); break;
+			case "wait": Host.Frames(frames); break;
+			case "click": if (!Click(arg)) Host.Log("no button " + arg); break;
+			case "submit": Host.Submit(); Host.Frame(); break;
+			case "blur": Host.Focus(false); break;
+			case "focus": Host.Focus(true); break;
+			case "screen": Screen().ForEach(Host.Log); break;
+			case "quit": return false;
+			default: Host.Log("commands: hold KEY[+KEY] [FRAMES], pad CONTROL [FRAMES], wait FRAMES, click NAME, submit, blur, focus, screen, quit"); break;
 		}
 		return !Host.QuitRequested;
+	}
+
+	static bool TryParse(string[] names, out KeyCode[] keys)
+	{
+		keys = new KeyCode[names.Length];
+		for (int i = 0; i < names.Length; i++)
+			if (!Named(names[i], out keys[i]))
+				return false;
+		return true;
+	}
+
+	static bool Named<T>(string name, out T value) where T : struct
+	{
+		return Enum.TryParse(name, true, out value) && name.Length > 0 && char.IsLetter(name[0]);
 	}
 
 	/// <summary>
@@ -116,6 +131,7 @@ public static class Commands
 					case Image i when i.sprite != null: parts.Add("sprite " + i.sprite.name); break;
 					case RawImage i when i.texture != null: parts.Add("image " + i.texture.name); break;
 					case SpriteRenderer s when s.sprite != null && s.color.a > 0f: parts.Add("sprite " + s.sprite.name + (s.color.a < 1f ? " alpha " + F(s.color.a) : "")); break;
+					case DynamicLight l when l.enabled: parts.Add("light " + F(l.lightRadius)); break;
 					case Button b: parts.Add(b.IsInteractable() ? "[button]" : "[button off]"); break;
 				}
 			}
@@ -139,5 +155,5 @@ public static class Commands
 		return false;
 	}
 
-	static string F(float v) { return v.ToString("0.##", CultureInfo.InvariantCulture); }
+	static string F(float v) { return ((float)Math.Round(v, 2) + 0f).ToString("0.##", CultureInfo.InvariantCulture); }
 }

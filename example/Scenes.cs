@@ -79,7 +79,7 @@ public static class Scenes
 
 	static void Audio()
 	{
-		GameObject go = UI("AudioController");
+		GameObject go = new GameObject("AudioController");
 		go.AddComponent<AudioController>();
 		MusicPlayer music = go.AddComponent<MusicPlayer>();
 		music.m_MusicList = new[] {

@@ -685,7 +685,7 @@ public class AI : MonoBehaviour
                 //check if the length between AI and PathNode is less or greater
                 float distance = Vector3.Distance(transform.position, m_Path.vectorPath[m_CurrentWayPointIndex]);
                 //if the distance is less that 'm_NextWayPointThreshold'
-                if (distance < m_NextWayPointThreshold)
+                if (distance < m_NextWayPointThreshold && m_CurrentWayPointIndex < m_Path.vectorPath.Count - 1)
                 {
                     //we reached the next waypoint  
                     m_CurrentWayPointIndex++;        

@@ -183,6 +183,14 @@ public class Game : MonoBehaviour
 		_isPlaying = false;
 		m_ChallengeRunning = false;
 		m_Players.Clear();
+	}
+
+	/// <summary>
+	/// A scene that replaces the level ends its round: the coroutines run here for its fighters and
+	/// screens (AI reaction delays, challenge screens) go with it.
+	/// </summary>
+	void OnLevelWasLoaded(int level)
+	{
 		StopAllCoroutines();
 	}
 

@@ -193,7 +193,7 @@ namespace UnityEngine
 
 			var old = s_Pairs;
 			s_Pairs = now;
-			foreach (var p in old) if (Find(now, p) == null) Raise(p, "Exit");
+			foreach (var p in old) if (p.a && p.b && Find(now, p) == null) Raise(p, "Exit");
 			foreach (var p in now) Raise(p, Find(old, p) == null ? "Enter" : "Stay");
 		}
 

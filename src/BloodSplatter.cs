@@ -161,6 +161,8 @@ public class BloodSplatter : MonoBehaviour {
 
                     enlargeBounds.Expand(0.1f);
 
+                    ClampToCorners(newSplat, newSplatSprite, newSplatSize, enlargeBounds);
+
                     // The new splat is added before the scan, so it is also found under origin and
                     // grows too.
                     activeSplats.Add(new BloodSplatData(newSplatSprite, newSplatSize));

@@ -14,12 +14,12 @@ namespace Pathfinding
 
 	public class Seeker : MonoBehaviour
 	{
-		// Waypoints half a unit apart from start to end (both included); the callback runs at once.
+		// Waypoints about a unit apart from start to end (both included); the callback runs at once.
 		public Path StartPath(Vector3 start, Vector3 end, OnPathDelegate callback)
 		{
 			Path p = new Path();
 			float d = Vector3.Distance(start, end);
-			int n = float.IsNaN(d) || float.IsInfinity(d) ? 1 : System.Math.Max(1, (int)System.Math.Ceiling(d * 2f));
+			int n = float.IsNaN(d) || float.IsInfinity(d) ? 1 : System.Math.Max(1, (int)System.Math.Ceiling(d));
 			for (int i = 0; i <= n; i++)
 			{
 				Vector3 v = Vector3.Lerp(start, end, (float)i / n);

@@ -218,7 +218,7 @@ public class CharacterSelect : MonoBehaviour
 				SetCharacter(player_id,pc.m_CurrentCharacter);
 				
 			}else{
-				pc.m_CurrentCharacter = 0;
+				pc.m_CurrentCharacter = Game.inst._characterSetups.Length - 1;
 				
 				SetCharacter(player_id,pc.m_CurrentCharacter);
 			}

@@ -96,13 +96,16 @@ public class FighterTests : TestHost
 	}
 
 	[Fact]
-	public void Fighter_DashKillsEnemy_KillsAndDeathsCounted_DeadRespawn()
+	public void Fighter_DashKillsEnemyNotTeammate_KillsAndDeathsCounted_DeadRespawn()
 	{
-		List<PlayerController> p = Match(true);
-		PlayerController me = p[0], foe = p[1];
+		List<PlayerController> p = Match(true, 3);
+		PlayerController me = p[0], foe = p[1], mate = p[2];
+		Assert.Equal(me.m_Team, mate.m_Team);
 		Press(KeyCode.D, 110);
+		mate.transform.position = new Vector3(4f, 0f, 0f);	// in the dash's way, before the enemy
 		Press(KeyCode.Comma);
 		Until(foe.IsDead, 20);
+		Assert.False(mate.IsDead());
 		Assert.Equal(1, me.m_Kills);
 		Assert.Equal(1, foe.m_Deaths);
 		Assert.Equal(0, me.m_Deaths + foe.m_Kills);
@@ -185,10 +188,18 @@ public class FighterTests : TestHost
 	}
 
 	[Fact]
-	public void Items_PickupIgnoredWhileHolding_ShurikenHitsEnemyInLine_SmokeHides()
+	public void Items_FreeSpawnPoints_PickupIgnoredWhileHolding_ShurikenHitsEnemy_SmokeHides()
 	{
 		List<PlayerController> p = Match(true);
 		PlayerController me = p[0], foe = p[1];
+		// Each spawn takes a free point until none is left; a freed point is the only free one
+		SpawnManager sm = Game.inst.SpawnManager;
+		Assert.Equal(new[] { 0, 1, 2, 3 }, Enumerable.Range(0, 4).Select(i => sm.RandomItemSpawnPointIndex()).OrderBy(i => i));
+		sm.FreeSpawnLocation(2);
+		Assert.Equal(2, sm.RandomItemSpawnPointIndex());
+		for (int i = 0; i < 4; i++)
+			sm.FreeSpawnLocation(i);
+
 		ItemManager im = Object.FindObjectOfType<ItemManager>();
 		im.SpawnItem(Item.E_ITEM_TYPE.SHURIKEN);
 		im.SpawnItem(Item.E_ITEM_TYPE.SMOKE_BOMB);
@@ -202,7 +213,7 @@ public class FighterTests : TestHost
 		Assert.True(smoke.gameObject.activeSelf && smoke.GetComponent<SpriteRenderer>().enabled);
 		Assert.Equal(1, im.SpawnCount);
 
-		Press(KeyCode.D, 50);	// 9 units short of the enemy, inside the shuriken's range
+		Press(KeyCode.D, 50);	// 10 units short of the enemy: inside the shuriken's range
 		Press(KeyCode.Slash);
 		Assert.True(foe.IsDead());
 		Assert.Equal(1, me.m_Kills);
@@ -230,7 +241,8 @@ public class FighterTests : TestHost
 		}
 		Assert.True(Drop(bot1, bot2).activeSelf);
 		Assert.True(Drop(me, me).activeSelf);
-		Assert.Equal(6f, bot2.movementSpeed + me.movementSpeed - 6f);
+		Assert.Equal(6f, bot2.movementSpeed);
+		Assert.Equal(6f, me.movementSpeed);
 		Assert.Equal(0, Game.inst.m_ChallengeCounter);
 		Assert.False(Drop(me, bot2).activeSelf);
 		Assert.Equal(2f, bot2.movementSpeed);
@@ -267,11 +279,13 @@ public class FighterTests : TestHost
 	[Fact]
 	public void KillTrigger_StrikesDownFighter_HealthClampsAtZeroAndResets()
 	{
-		PlayerController foe = Match(true)[1];
+		List<PlayerController> p = Match(true);
+		PlayerController foe = p[1];
 		HealthManager health = foe.GetComponent<HealthManager>();
-		Pad(foe, InputControlType.DPadRight, 25);
+		Pad(foe, InputControlType.DPadRight, 25);	// into the pit, onto the kill zone
 		Until(foe.IsDead, 120);
 		Assert.Equal(1, foe.m_Deaths);
+		Assert.Equal(0, p[0].m_Kills);
 		Assert.Equal(0f, health.Health());
 		Assert.True(health.IsDead());
 		Assert.Equal(0f, health.Damage(5f));
@@ -422,6 +436,6 @@ public class FighterTests : TestHost
 		Assert.Equal(0f, trail.time);
 		Host.Frame();
 		Assert.Equal(0.4f, trail.time);
-		Assert.True(Host.Exceptions.Count == 0, string.Join("\n", Host.Exceptions));
+		Assert.Empty(Host.Exceptions);
 	}
 }

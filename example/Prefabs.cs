@@ -211,7 +211,7 @@ public static class Prefabs
 	/// </summary>
 	static BloodData MakeBloodData()
 	{
-		BloodData data = ScriptableObject.CreateInstance<BloodData>();
+		BloodData data = new BloodData();
 		data.name = "Blood Data";
 		string[] names = { "small", "medium", "large" };
 		data.bloodSets = new BloodSet[names.Length];

@@ -98,7 +98,7 @@ public class Game : MonoBehaviour
 		inst = this;
 		DontDestroyOnLoad(gameObject);
 		// The keyboard plays as a pad through Keyboard1Profile.
-		InputManager.AttachDevice(new UnityInputDevice(new Keyboard1Profile()));
+		InputManager.AttachDevice(new ProfileInputDevice(new Keyboard1Profile()));
 	}
 
 	void Update()

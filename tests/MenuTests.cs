@@ -417,7 +417,7 @@ public class MenuTests : TestHost
 		};
 		Assert.Contains(new DeviceBindingSource(DPadUp), c.Up.Bindings);
 		Assert.Contains(new DeviceBindingSource(DPadLeft), c.Left.Bindings);
-		c.Device = new UnityInputDevice(new Keyboard1Profile());
+		c.Device = new ProfileInputDevice(new Keyboard1Profile());
 		InputManager.AttachDevice(c.Device);
 		foreach (var r in rows)
 		{

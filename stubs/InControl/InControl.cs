@@ -88,11 +88,11 @@ namespace InControl
 	}
 
 	// A device whose controls read the keys of a profile's mappings.
-	public class UnityInputDevice : InputDevice
+	public class ProfileInputDevice : InputDevice
 	{
 		readonly CustomInputDeviceProfile m_Profile;
 
-		public UnityInputDevice(CustomInputDeviceProfile profile) : base(profile.Name) { m_Profile = profile; }
+		public ProfileInputDevice(CustomInputDeviceProfile profile) : base(profile.Name) { m_Profile = profile; }
 
 		protected override bool Read(InputControlType type)
 		{
@@ -219,7 +219,6 @@ namespace InControl
 
 		public bool IsPressed { get { return State(false); } }
 		public bool WasPressed { get { return State(false) && !State(true); } }
-		public bool WasReleased { get { return !State(false) && State(true); } }
 		public float Value { get { return State(false) ? 1f : 0f; } }
 		internal float LastValue { get { return State(true) ? 1f : 0f; } }
 		public static implicit operator bool(PlayerAction a) { return !ReferenceEquals(a, null) && a.IsPressed; }

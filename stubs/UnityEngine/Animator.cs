@@ -75,14 +75,7 @@ namespace UnityEngine
 		}
 
 		public void SetBool(string name, bool value) => m_Params[StringToHash(name)] = value ? 1f : 0f;
-		public void SetBool(int id, bool value) => m_Params[id] = value ? 1f : 0f;
 		public bool GetBool(string name) => Param(StringToHash(name)) != 0f;
-		public void SetTrigger(string name) => SetBool(name, true);
-		public void ResetTrigger(string name) => SetBool(name, false);
-		public void SetFloat(string name, float value) => m_Params[StringToHash(name)] = value;
-		public float GetFloat(string name) => Param(StringToHash(name));
-		public void SetInteger(string name, int value) => m_Params[StringToHash(name)] = value;
-		public int GetInteger(string name) => (int)Param(StringToHash(name));
 		float Param(int id) => m_Params.TryGetValue(id, out var v) ? v : 0f;
 
 		AnimatorStateInfo Info() => m_State == null ? default : new AnimatorStateInfo { normalizedTime = m_Time, length = m_State.length, shortNameHash = m_State.nameHash };

@@ -21,7 +21,6 @@ namespace UnityEngine
 		public override string ToString() { return name; }
 
 		public static void Destroy(Object obj, float t = 0f) { Host.QueueDestroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { Host.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object obj)
 		{
 			GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
@@ -41,10 +40,7 @@ namespace UnityEngine
 		internal Object ShallowCopy() { return (Object)MemberwiseClone(); }
 	}
 
-	public class ScriptableObject : Object
-	{
-		public static T CreateInstance<T>() where T : ScriptableObject, new() { return new T(); }
-	}
+	public class ScriptableObject : Object { }
 
 	public sealed class GameObject : Object
 	{
@@ -196,7 +192,6 @@ namespace UnityEngine
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { m_Invokes.Add(new Host.Invocation { method = methodName, at = Time.time + time, repeat = repeatRate }); }
 		public void CancelInvoke() { m_Invokes.Clear(); }
 		public void CancelInvoke(string methodName) { m_Invokes.RemoveAll(i => i.method == methodName); }
-		public bool IsInvoking(string methodName) { return m_Invokes.Any(i => i.method == methodName); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -211,13 +206,11 @@ namespace UnityEngine
 
 		public Transform parent { get { return m_Parent; } set { SetParent(value); } }
 		public Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
-		public int childCount { get { return m_Children.Count; } }
 		public Transform GetChild(int i) { return m_Children[i]; }
 		public Transform Find(string n) { return m_Children.FirstOrDefault(c => c.name == n); }
 		public IEnumerator GetEnumerator() { return m_Children.ToList().GetEnumerator(); }
 
 		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
-		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
 		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
 		public Vector3 position
 		{
@@ -249,7 +242,6 @@ namespace UnityEngine
 		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 
 		public void Rotate(Vector3 axis, float angle) { m_LocalRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis); }
-		public void Translate(Vector3 v) { position += v; }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -277,7 +269,6 @@ namespace UnityEngine
 	{
 		public Vector2 pivot = new Vector2(0.5f, 0.5f);
 		public Vector2 sizeDelta = new Vector2(100f, 100f);
-		public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = value; } }
 		internal override void CopyFrom(Transform o)
 		{
 			base.CopyFrom(o);
@@ -322,7 +313,6 @@ namespace UnityEngine
 		public static float time, deltaTime, unscaledTime, unscaledDeltaTime, timeScale = 1f;
 		public static float fixedDeltaTime = Host.FixedStep;
 		public static int frameCount;
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
 	}
 
 	public static class Debug
@@ -337,14 +327,12 @@ namespace UnityEngine
 	public static class Resources
 	{
 		public static Object Load(string path) { Host.s_Assets.TryGetValue(path, out Object o); return o; }
-		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
 	}
 
 	public static class Input
 	{
 		internal static HashSet<KeyCode> s_Held = new HashSet<KeyCode>(), s_Suppressed = new HashSet<KeyCode>();
 		public static bool GetKey(KeyCode key) { return s_Held.Contains(key) && !s_Suppressed.Contains(key); }
-		public static bool anyKey { get { return s_Held.Any(k => !s_Suppressed.Contains(k)); } }
 		public static void ResetInputAxes() { s_Suppressed.UnionWith(s_Held); }
 	}
 
@@ -360,7 +348,6 @@ namespace UnityEngine
 	{
 		public static string loadedLevelName { get; internal set; } = "";
 		public static int loadedLevel { get; internal set; } = -1;
-		public static bool isPlaying { get { return true; } }
 		public static void LoadLevel(string name) { Host.QueueLoad(name, false); }
 		public static void LoadLevel(int index) { Host.QueueLoad(Host.s_SceneNames[index], false); }
 		public static void LoadLevelAdditive(string name) { Host.QueueLoad(name, true); }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	public enum ForceMode2D { Force, Impulse }
-	public enum RigidbodyType2D { Dynamic, Kinematic, Static }
 
 	public struct LayerMask
 	{
@@ -13,7 +12,6 @@ namespace UnityEngine
 		public static implicit operator int(LayerMask m) => m.value;
 		public static implicit operator LayerMask(int v) => new LayerMask { value = v };
 		public static int NameToLayer(string name) => string.IsNullOrEmpty(name) ? -1 : System.Array.IndexOf(s_Names, name);
-		public static string LayerToName(int layer) => layer >= 0 && layer < s_Names.Length ? s_Names[layer] : "";
 		public static int GetMask(params string[] names)
 		{
 			int m = 0;
@@ -26,19 +24,13 @@ namespace UnityEngine
 	{
 		public Vector2 velocity;
 		public float gravityScale = 1f, mass = 1f;
-		public RigidbodyType2D bodyType;
-		Vector2? m_MoveTo;
-		public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
 		public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
 		public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) => velocity += force * ((mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1f) / mass);
 		public void AddRelativeForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) => AddForce(transform.rotation * new Vector3(force.x, force.y, 0f), mode);
-		public void MovePosition(Vector2 p) => m_MoveTo = p;
 
 		internal void Step(float dt)
 		{
-			if (m_MoveTo.HasValue) { position = m_MoveTo.Value; m_MoveTo = null; return; }
-			if (bodyType == RigidbodyType2D.Static) return;
-			if (bodyType == RigidbodyType2D.Dynamic) velocity += Physics2D.gravity * (gravityScale * dt);
+			velocity += Physics2D.gravity * (gravityScale * dt);
 			if (velocity.x != 0f || velocity.y != 0f) position += velocity * dt;
 		}
 	}
@@ -74,7 +66,6 @@ namespace UnityEngine
 				return new Bounds(new Vector3((x0 + x1) * 0.5f, (y0 + y1) * 0.5f, z), new Vector3(x1 - x0, y1 - y0, 0f));
 			}
 		}
-		public bool OverlapPoint(Vector2 point) => Physics2D.Inside(WorldShape(), point);
 	}
 
 	public class BoxCollider2D : Collider2D
@@ -135,8 +126,8 @@ namespace UnityEngine
 			raycastsStartInColliders = queriesHitTriggers = true;
 		}
 
-		static bool Moves(Rigidbody2D rb) => rb != null && rb.bodyType != RigidbodyType2D.Static;
-		static bool Dynamic(Rigidbody2D rb) => rb != null && rb.bodyType == RigidbodyType2D.Dynamic;
+		static bool Moves(Rigidbody2D rb) => rb != null;
+		static bool Dynamic(Rigidbody2D rb) => rb != null;
 
 		internal static void HostSimulate(float dt)
 		{

@@ -41,7 +41,6 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		public int sortingOrder;
 		[SerializeField] Material m_Material;
 		bool m_Own;
 		public Material sharedMaterial { get => m_Material; set { m_Material = value; m_Own = false; } }

@@ -36,7 +36,7 @@ namespace UnityEngine
 		public static void HoldKey(KeyCode key) { Input.s_Held.Add(key); }
 		public static void ReleaseKey(KeyCode key) { Input.s_Held.Remove(key); Input.s_Suppressed.Remove(key); }
 		public static void Focus(bool focus) { ForEachBehaviour(b => Call(b, "OnApplicationFocus", focus)); }
-		public static void Submit() { (UI.Selectable.Selected as UI.Button)?.HostSubmit(); }
+		public static void Submit() { if (UI.Selectable.Selected is UI.Button b && b) b.HostSubmit(); }
 
 		// Runs a scene builder or any object setup with Awake deferred until it returns, as a scene file is loaded whole.
 		public static void Build(Action build)

@@ -29,12 +29,14 @@ public class DebugDrawHelper : MonoBehaviour
 		// the object unrotated.
 		go.transform.rotation = Quaternion.identity;
 		
-		Vector3 ext = go.transform.GetComponent<Collider2D>().bounds.extents;
+		// Unrotated, the world bounds' corners go back to local space, then through the saved matrix
+		Bounds bounds = go.transform.GetComponent<Collider2D>().bounds;
+		Vector3 ext = bounds.extents;
 		
-		vertices[0] = old.MultiplyPoint3x4( ext );
-		vertices[1] = old.MultiplyPoint3x4( new Vector3(ext.x, -ext.y) );
-		vertices[2] = old.MultiplyPoint3x4( -ext );
-		vertices[3] = old.MultiplyPoint3x4( new Vector3(-ext.x, ext.y) );
+		vertices[0] = old.MultiplyPoint3x4( go.transform.InverseTransformPoint( bounds.center + ext ) );
+		vertices[1] = old.MultiplyPoint3x4( go.transform.InverseTransformPoint( bounds.center + new Vector3(ext.x, -ext.y) ) );
+		vertices[2] = old.MultiplyPoint3x4( go.transform.InverseTransformPoint( bounds.center - ext ) );
+		vertices[3] = old.MultiplyPoint3x4( go.transform.InverseTransformPoint( bounds.center + new Vector3(-ext.x, ext.y) ) );
 		
 		//Restore rotation
 		go.transform.rotation = rot;

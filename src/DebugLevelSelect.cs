@@ -15,7 +15,7 @@ public class DebugLevelSelect : MonoBehaviour {
 	}
 
 	public void LoadLevel(string level) {
-		Game.inst.LoadLevel(level);
+		Application.LoadLevel(level);
 	}
 
 }

@@ -178,11 +178,11 @@ public class Game : MonoBehaviour
 		LoadTitle();
 	}
 
+	// The players stay listed until the next Reset: the old level's fighters run until it goes.
 	void StopRound()
 	{
 		_isPlaying = false;
 		m_ChallengeRunning = false;
-		m_Players.Clear();
 	}
 
 	/// <summary>

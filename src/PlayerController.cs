@@ -369,6 +369,7 @@ public class PlayerController : MonoBehaviour
     void OnCollisionStay2D(Collision2D coll)
     {
         ReadContacts(coll);
+        Slice(coll.collider);
     }
 
     void ReadContacts(Collision2D coll)
@@ -398,6 +399,7 @@ public class PlayerController : MonoBehaviour
     void OnTriggerStay2D(Collider2D coll)
     {
         Reach(coll);
+        Slice(coll);
     }
 
     /// <summary>
@@ -421,7 +423,8 @@ public class PlayerController : MonoBehaviour
     }
 
     /// <summary>
-    /// The first Breakable a dash touches is cut along the dash line through the body centre.
+    /// The first Breakable a dash touches is cut along the dash line through the body centre,
+    /// given left to right: Breakable pushes the pieces apart across the cut in that direction.
     /// </summary>
     void Slice(Collider2D coll)
     {
@@ -431,8 +434,9 @@ public class PlayerController : MonoBehaviour
         m_HasSliced = true;
         Vector2 centre = (Vector2)transform.position + colliderBox.offset;
         float reach = coll.bounds.size.magnitude + 1f;
-        Vector2 start = b.transform.InverseTransformPoint(centre - m_Aim * reach);
-        Vector2 end = b.transform.InverseTransformPoint(centre + m_Aim * reach);
+        Vector2 cut = m_Aim.x < 0 ? -m_Aim : m_Aim;
+        Vector2 start = b.transform.InverseTransformPoint(centre - cut * reach);
+        Vector2 end = b.transform.InverseTransformPoint(centre + cut * reach);
         b.SliceObject(start, end, false);
     }
 
@@ -495,7 +499,8 @@ public class PlayerController : MonoBehaviour
     }
 
     /// <summary>
-    /// Movement speed drops to speed for time seconds; a new slow replaces a running one.
+    /// Movement speed drops to speed for time seconds; a new slow replaces a running one. A dash
+    /// saves and restores the speed around itself, so the slow waits for it before each change.
     /// </summary>
     public void DoSlowed(float speed, float time)
     {
@@ -506,8 +511,12 @@ public class PlayerController : MonoBehaviour
 
     IEnumerator Slowed(float speed, float time)
     {
+        while (m_IsDashing)
+            yield return null;
         movementSpeed = speed;
         yield return new WaitForSeconds(time);
+        while (m_IsDashing)
+            yield return null;
         movementSpeed = m_BaseSpeed;
         m_SlowRoutine = null;
     }

@@ -256,10 +256,11 @@ public class FighterTests : TestHost
 		PlayerController me = Match(true)[0];
 		GameObject crate = GameObject.Find("Crate");
 		Color colour = crate.GetComponent<SpriteRenderer>().color;
+		// Standing against it, he dashes to the left: the pieces fly apart all the same
 		me.transform.position = new Vector3(-6f, 3.3f, 0f);
-		Press(KeyCode.A);
+		Press(KeyCode.A, 30);
 		Press(KeyCode.Comma);
-		Host.Frames(10);
+		Host.Frames(2);
 		Assert.False(crate.activeSelf);
 		Assert.Contains("sound: sfx_kiru_break_wood_01", Log);
 		Breakable[] pieces = All<Breakable>();
@@ -338,6 +339,20 @@ public class FighterTests : TestHost
 		Host.Frame();
 		Assert.False(anim.GetBool("objectTrigger"));
 		Assert.False(foe.killMovement);
+
+		// A slow that ends during a dash, or starts during one, lasts its time and ends at base speed
+		me.DoSlowed(2f, 0.1f);
+		Press(KeyCode.Comma);
+		Until(() => !me.IsDashing, 30);
+		Host.Frame();
+		Assert.Equal(6f, me.movementSpeed);
+		Press(KeyCode.Comma);
+		me.DoSlowed(2f, 1f);
+		Until(() => !me.IsDashing, 30);
+		Host.Frames(2);
+		Assert.Equal(2f, me.movementSpeed);
+		Host.Frames(60);
+		Assert.Equal(6f, me.movementSpeed);
 		Assert.Empty(Host.Exceptions);
 	}
 
@@ -381,6 +396,8 @@ public class FighterTests : TestHost
 		Host.Frames(3);
 		Assert.False(blood.activeSelf);
 		Assert.Same(blood, ObjectPoolController.Instantiate(Prefabs.BloodEffect, Vector3.one, Quaternion.identity));
+		Host.Frame();
+		Assert.Equal(2, Log.Count(l => l == "sound: sfx_kiru_blood"));	// it starts again, sound and all
 
 		GameObject effect = (GameObject)Object.Instantiate(Prefabs.BreakEffect);
 		Host.Frames(55);

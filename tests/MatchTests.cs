@@ -303,6 +303,9 @@ public class MatchTests : TestHost
 		Assert.Equal(new[] { "0", "0", "1" }, new[] { ui.m_GameOverScore, ui.m_GameOverChallengeCount, ui.m_GameOverEnemiesCount }.Select(Text));
 		Assert.Same(ui.m_RetryButton, Selectable.Selected);
 
+		// the old round's computer fighter, on top of him, still reacts to him as Retry is pressed
+		p[0].transform.position = p[1].transform.position;
+		Host.Frames(60);
 		Host.Submit();
 		Host.Frames(95);
 		Press(KeyCode.Return);

@@ -487,6 +487,13 @@ public class MenuTests : TestHost
 		Near(new Vector3(1.5f, 0f), Host.Lines[3][0]);
 		Near(Host.Lines[0][0], Host.Lines[3][1]);
 		Near(new Vector3(0f, 0f, 90f), box.transform.eulerAngles);
+		// scaled, and offset from its object
+		box.transform.rotation = Quaternion.identity;
+		box.transform.localScale = new Vector3(3f, 1f, 1f);
+		Near(new Vector3(5f, 1.5f), DebugDrawHelper.GetVertexPositions(box)[0]);
+		box.transform.localScale = Vector3.one;
+		box.GetComponent<BoxCollider2D>().offset = new Vector2(0f, 1f);
+		Near(new Vector3(1f, 1.5f), DebugDrawHelper.GetVertexPositions(box)[2]);
 
 		Host.Lines.Clear();
 		Vector3 c = new Vector3(1f, 1f);
@@ -509,17 +516,16 @@ public class MenuTests : TestHost
 	[Fact]
 	public void DebugLevelSelect_AddsAudioOnceAndLoadsLevel()
 	{
-		Host.Load("TitleScreen");
+		// a scene opened directly: no Game yet
 		DebugLevelSelect debug = new GameObject("DebugLevelSelect").AddComponent<DebugLevelSelect>();
 		Host.Frame();
 		Assert.True(AudioController.DoesInstanceExist());
 		new GameObject("Again").AddComponent<DebugLevelSelect>();
 		Host.Frame();
 		Assert.Single(Log, "scene: AudioController (additive)");
-		debug.LoadLevel("Level1");
+		debug.LoadLevel("TitleScreen");
 		Host.Frame();
-		Assert.Equal("Loader", Scene);
-		Assert.Equal("Level1", Game.inst.LastLevelLoaded);
+		Assert.Equal("TitleScreen", Scene);
 		Assert.Empty(Host.Exceptions);
 	}
 }

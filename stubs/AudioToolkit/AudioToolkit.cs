@@ -62,6 +62,8 @@ public static class ObjectPoolController
 			go.transform.SetParent(null);
 			go.transform.position = position;
 			go.transform.rotation = rotation;
+			// taken from the pool, it starts again as a new copy would: Awake, then Start
+			foreach (Behaviour b in go.GetComponentsInChildren<Behaviour>(true)) b.m_Awoken = b.m_Started = false;
 			go.SetActive(true);
 			return go;
 		}

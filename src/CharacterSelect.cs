@@ -30,9 +30,9 @@ public class CharacterSelect : MonoBehaviour
 	private ControlBindings controls;	
 
 	public string _defaultText = 				//Default backdrop text
-		"Press jump/nTo join";
+		"Press jump\nTo join";
 	public string _teamSelectedText = 			//Team Selected text
-		"<size=32>Team</size>/n<size=64>{0}</size>";
+		"<size=32>Team</size>\n<size=64>{0}</size>";
 	public string _readyText = 					//Ready text
 		"Ready";
 	

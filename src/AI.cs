@@ -168,16 +168,14 @@ public class AI : MonoBehaviour
     }
 
     /// <summary>
-    /// Tests buttonDown rather than buttonUp, so it fires only while a press is still queued and
-    /// consumes it. A press read here never reaches GetButtonDown, and buttonUp alone never makes
-    /// this return true.
+    /// Consumes a queued release: returns true once and clears the held state. A press still
+    /// queued is left for GetButtonDown.
     /// </summary>
     public bool GetButtonUp(int button)
     {
-        if (button >= 0 && buttonDown[button])
+        if (button >= 0 && buttonUp[button])
         {
             buttonUp[button] = false;
-            buttonDown[button] = false;
             buttonPressed[button] = false;
             return true;
         }
@@ -320,10 +318,9 @@ public class AI : MonoBehaviour
 		// last point. Example: index 2 on a 4-point path uses points 3 and 2.
 		if (m_Path.vectorPath.Count > pointCount)
 		{
-			while (count < pointCount && it < m_Path.vectorPath.Count)
+			// The averaging needs playerTarget; without one (no enemy and no flag) it is skipped.
+			while (playerTarget != null && count < pointCount && it < m_Path.vectorPath.Count)
 			{
-				// This dereferences playerTarget, so callers must set it before using a path
-				// longer than 3 points.
 				if(Vector3.Dot(m_Path.vectorPath[it] - transform.position, playerTarget.transform.position - transform.position) > 0)
 				{
 					count++;
@@ -631,7 +628,7 @@ public class AI : MonoBehaviour
                         }
                     }
 
-                    if (DEBUG_DrawJumpInfo)
+                    if (DEBUG_DrawJumpInfo && m_PlatformTarget != null)
                         Debug.DrawLine(transform.position, m_PlatformTarget.transform.position, Color.magenta);
                 }
                 else
@@ -779,9 +776,7 @@ public class AI : MonoBehaviour
         playerTarget = RecalculateLongTermTarget();
         if (playerTarget != null)
         {
-            // Compares a squared distance with an unsquared range. With a range of 15, this only
-            // updates when the target is within about 3.9 units.
-            if ((playerTarget.transform.position - transform.position).sqrMagnitude < m_PlatformScanRange)
+            if ((playerTarget.transform.position - transform.position).sqrMagnitude < m_PlatformScanRange * m_PlatformScanRange)
             {
                 locationTarget = playerTarget.transform.position;
             }            

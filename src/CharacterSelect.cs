@@ -145,6 +145,8 @@ public class CharacterSelect : MonoBehaviour
 		{
 			// Outside multiplayer every joined panel takes slot 0's team, so solo partners always
 			// share player one's side.
+			if(!Game.inst.m_IsMultiplayer)
+				m_SelectedCharacters[player_id].m_Team = m_SelectedCharacters[0].m_Team;
 			ChangePanelColor(player_id,Game.inst.m_IsMultiplayer || player_id == 0  ? m_SelectedCharacters[player_id].m_Team :  
 			                 m_SelectedCharacters[0].m_Team);
 
@@ -447,8 +449,7 @@ public class CharacterSelect : MonoBehaviour
 			
 			m_PressStartText.SetActive(true);
 			
-			// Publishing happens on every frame that Pause reads true while everyone is ready.
-			if(controls.Pause)
+			if(controls.Pause.WasPressed)
 			{
                 AudioController.Play("sfx_kiru_changescreen");
 				Game.inst.PublishCharacters(this);

@@ -38,8 +38,8 @@ public class Item : MonoBehaviour
         {
             PlayerController player = _coll.gameObject.GetComponent<PlayerController>();
             // Pickup is ignored while the player already holds an item, and the item stays in the
-            // world.
-            if (player.m_Items.Count == 0)
+            // world; an item already picked up is not taken again.
+            if (player.m_Items.Count == 0 && !m_IsItemPickedUp)
             {
                 // The sprite is hidden and the object is kept, since the player's inventory keeps
                 // a reference to this Item.

@@ -110,12 +110,11 @@ void Start ()
 
         HashSet<int> lights_to_switch_on = new HashSet<int>();
 
-        // Loops until enough distinct indices exist; random.Next excludes its max, so the last
-        // group is never picked, and this never ends if m_StartingLightCount is at least
-        // Layouts.Count - 1.
-        while (lights_to_switch_on.Count < m_StartingLightCount)
+        // Loops until enough distinct indices exist, at most one per group; random.Next excludes
+        // its max, so every group can be picked.
+        while (lights_to_switch_on.Count < Mathf.Min(m_StartingLightCount, m_Layouts.Count))
         {
-            lights_to_switch_on.Add(random.Next(0,m_Layouts.Count-1));
+            lights_to_switch_on.Add(random.Next(0,m_Layouts.Count));
         }
 
         int[] a = new int[lights_to_switch_on.Count];

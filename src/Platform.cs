@@ -78,8 +78,9 @@ public class Platform : MonoBehaviour
       col2.offset = boxCol2.offset;
       col2.size = boxCol2.size;
 
-      // The original box is destroyed only here, so coll may refer to a destroyed collider if it
-      // was that box.
+      // The original box is destroyed here, so coll moves to its copy if it was that box.
+      if (coll == boxCol2)
+        coll = col2;
       Destroy(boxCol2);
     }
     else if (polyCol2 != null && boxCol2 == null)

@@ -173,15 +173,15 @@ public class PlayerController : MonoBehaviour
 
     void ReadInput()
     {
-        // Presses are consumed before the held state is read: the AI moves a queued press to held
-        // in GetButtonDown, and GetButtonUp would swallow a queued press, so it is not used.
+        // Presses and releases are consumed before the held state is read: the AI moves a queued
+        // press to held in GetButtonDown and a queued release out of it in GetButtonUp.
         bool playing = Game.inst._isPlaying;
         for (int i = 0; i < m_Down.Length; i++)
         {
             if (m_IsAI)
             {
                 m_Down[i] = m_AI.GetButtonDown(i) && playing;
-                m_Held[i] = m_AI.GetButton(i) && playing;
+                m_Held[i] = !m_AI.GetButtonUp(i) && m_AI.GetButton(i) && playing;
             }
             else
             {

@@ -54,9 +54,9 @@ public class ScrollMenu : MonoBehaviour
 			// the parent.
 			if (menuOpt != GetComponent<MenuOption>())
 			{
-				// Insert by _order requires each order to be no greater than the current count; a
-				// gap throws, and a duplicate pushes the earlier entry back one place.
-				menuOptions.Insert(menuOpt._order, menuOpt);
+				// Goes after the options with a lower _order, whatever the hierarchy order; a
+				// duplicate goes before the earlier entry.
+				menuOptions.Insert(menuOptions.FindAll(m => m._order < menuOpt._order).Count, menuOpt);
 			}
 		}
 		if (!_disableOnStart)

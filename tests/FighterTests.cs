@@ -123,9 +123,14 @@ public class FighterTests : TestHost
 		PlayerController me = p[0], bot = p[1];
 		AI ai = bot.GetComponent<AI>();
 		Assert.True(bot.m_IsAI && bot.m_Team != me.m_Team);
-		// Nobody in sight and no flag yet: it patrols
+		// Nobody in sight and no flag yet: it patrols, with no target at all while it has no enemy
 		Host.HoldKey(KeyCode.LeftShift);
-		Host.Frames(90);
+		PlayerSetup.ETEAM team = me.m_Team;
+		me.m_Team = bot.m_Team;
+		Host.Frames(40);
+		Assert.Empty(Host.Exceptions);
+		me.m_Team = team;
+		Host.Frames(50);
 		Assert.True(ai.m_IsPatrolling);
 		Host.ReleaseKey(KeyCode.LeftShift);
 		// In sight on the left platform: it follows its path, jumps up and dash-attacks in range
@@ -138,6 +143,10 @@ public class FighterTests : TestHost
 		Host.HoldKey(KeyCode.LeftShift);
 		Until(() => Log.Contains("sound: sfx_kiru_captureflag"), 1500);
 		Assert.True(Near(bot.transform.position, Game.inst.ActiveFlag.transform.position, 2f));
+		// Struck down: the controller takes its queued capture release
+		bot.SendMessage("Msg_Strike");
+		Host.Frames(5);
+		Assert.False(ai.GetButton(4));
 		Assert.Empty(Host.Exceptions);
 	}
 

@@ -237,6 +237,15 @@ public class MatchTests : TestHost
 		Assert.True(Game.inst._isPlaying);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.DoesNotContain("sound: sfx_kiru_win", Log);
+		// three groups at random: the last group is among them at times
+		lights.m_StartingLightCount = 3;
+		bool last = false;
+		for (int i = 0; i < 20 && !last; i++)
+		{
+			lights.RandomLights();
+			last = lights.IsLightShining(3);
+		}
+		Assert.True(last);
 		Assert.Empty(Host.Exceptions);
 	}
 

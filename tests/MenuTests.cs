@@ -128,6 +128,14 @@ public class MenuTests : TestHost
 		Press(KeyCode.Return);
 		Assert.Equal("CharacterSelect", Scene);
 		Assert.False(Game.inst.m_IsMultiplayer);
+
+		// options listed by _order, not by their place in the hierarchy
+		Host.Load("TitleScreen");
+		GameObject.Find("Challenge").GetComponent<MenuOption>()._order = 1;
+		GameObject.Find("Multiplayer").GetComponent<MenuOption>()._order = 0;
+		Host.Frame();
+		Assert.Equal("font_menu_selected", Font("Multiplayer"));
+		Assert.Empty(Host.Exceptions);
 	}
 
 	[Fact]
@@ -204,7 +212,8 @@ public class MenuTests : TestHost
 		Assert.Contains("DARK", cs.m_Panels[1]._textField.text);
 		Tap(pad, DPadUp);
 		Assert.Equal(ETEAM.DARK, cs.m_SelectedCharacters[0].m_Team);
-		Assert.Equal(ETEAM.LIGHT, cs.m_SelectedCharacters[1].m_Team);
+		// the partner takes player one's team, as its panel shows
+		Assert.Equal(ETEAM.DARK, cs.m_SelectedCharacters[1].m_Team);
 		Press(KeyCode.W);
 		Press(KeyCode.W);
 		Assert.Equal(ETEAM.DARK, cs.m_SelectedCharacters[0].m_Team);

@@ -130,9 +130,6 @@ public class Game : MonoBehaviour
 			if (!pc.m_IsActive)
 				continue;
 			CharacterSelect.PlayerCharacter clone = pc.Clone();
-			// Outside multiplayer everyone is on player one's team, as the panels show.
-			if (!m_IsMultiplayer)
-				clone.m_Team = _select.m_SelectedCharacters[0].m_Team;
 			_playerSetups[clone.m_ID].team = clone.m_Team;
 			_playerSetups[clone.m_ID].characterRef = _characterSetups[clone.m_CurrentCharacter];
 			SelectedCharacters.Add(clone);

@@ -4,7 +4,7 @@ using UnityEngine;
 using InControl;
 using Xunit;
 
-// Jobs 7, 8, 11, 14, 16, 17, 18: fighters, computer fighters, items, breakables, hazards, animation states, effects.
+// Fighters, computer fighters, items, breakables, hazards, animation states, effects.
 public class FighterTests : TestHost
 {
 	// Title (the lasting Game), the mode and the joined players (keyboard, then pads), then Level1

@@ -6,7 +6,7 @@ using InControl;
 using TMPro;
 using Xunit;
 
-// Jobs 9 (flag), 10 (lights and the win), 12 (challenges), 15 (blood on platforms).
+// The flag, lights and the win, challenges, blood on platforms.
 public class MatchTests : TestHost
 {
 	static InputDevice s_Pad;

@@ -8,8 +8,7 @@ using Xunit;
 using static InControl.InputControlType;
 using ETEAM = PlayerSetup.ETEAM;
 
-// Jobs 1-6 (splash, title, character select, level select, loader, music), 13 (pause menu),
-// 19 (controls), 20 (debug helpers).
+// Splash, title, character select, level select, loader, music, pause menu, controls, debug helpers.
 public class MenuTests : TestHost
 {
 	public MenuTests() { Commands.Echo = false; }
